@@ -58,8 +58,8 @@ namespace EvbeVex {
 			string fileExtension = Path.GetExtension(fileName);
 			
 			//you may validate the file extension
-			string serverPath = context.ApplicationInstance.Server.MapPath("~\\Files\\");
-			serverPath = (serverPath + ("\\" + folder));
+			string serverPath = context.ApplicationInstance.Server.MapPath("~/Files/");
+			serverPath = (serverPath + ("/" + folder));
 			string filePath = Path.Combine(serverPath, fileName);
 			
 			if (isGetBytes) {

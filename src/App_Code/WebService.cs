@@ -14,7 +14,7 @@ namespace EvbeVex {
 		
 		[WebMethod(Description="GetLocalFolders")]
 		public System.Collections.ObjectModel.ObservableCollection<SilverlightFolder> GetLocalFolders() {
-			string rootFolder = Context.ApplicationInstance.Server.MapPath("~\\Files\\");
+			string rootFolder = Context.ApplicationInstance.Server.MapPath("~/Files/");
 			System.Collections.ObjectModel.ObservableCollection<SilverlightFolder> objFolders = new System.Collections.ObjectModel.ObservableCollection<SilverlightFolder>();
 			DirectoryInfo objDirectoryInfo = new DirectoryInfo(rootFolder);
 			GetDirectories(objDirectoryInfo, objFolders);
@@ -22,7 +22,7 @@ namespace EvbeVex {
 		}
 		
 		private void GetDirectories(DirectoryInfo path, System.Collections.ObjectModel.ObservableCollection<SilverlightFolder> objParentFolder) {
-			string rootFolder = Context.ApplicationInstance.Server.MapPath("~\\Files\\");
+			string rootFolder = Context.ApplicationInstance.Server.MapPath("~/Files/");
 			foreach (DirectoryInfo d in path.EnumerateDirectories().OrderBy(x => x.Name)) {
 				SilverlightFolder folder = new SilverlightFolder();
 				folder.FolderName = d.Name;
@@ -37,7 +37,7 @@ namespace EvbeVex {
 		[WebMethod(Description="GetLocalFiles")]
 		public System.Collections.ObjectModel.ObservableCollection<SilverlightFile> GetLocalFiles(string FolderPath) {
 			FolderPath = FolderPath.Replace("..", "");
-			FolderPath = Context.ApplicationInstance.Server.MapPath(("~\\Files\\" + FolderPath));
+			FolderPath = Context.ApplicationInstance.Server.MapPath(("~/Files/" + FolderPath));
 			System.Collections.ObjectModel.ObservableCollection<SilverlightFile> objFiles = new System.Collections.ObjectModel.ObservableCollection<SilverlightFile>();
 			DirectoryInfo objDirectoryInfo = new DirectoryInfo(FolderPath);
 			string FolderName = objDirectoryInfo.Name;
