@@ -46,7 +46,7 @@ namespace EvbeVex {
 			}
 			
 			string fileName = string.IsNullOrEmpty(context.Request.QueryString["filename"]) ? "Unknown" : context.Request.QueryString["filename"];
-			fileName = fileName.Replace("..", "");
+			fileName = Path.GetFileName(fileName.Replace("..", ""));
 			
 			//used for big files
 			bool isComplete = ((string.IsNullOrEmpty(context.Request.QueryString["Complete"]) || bool.Parse(context.Request.QueryString["Complete"])));
@@ -58,6 +58,9 @@ namespace EvbeVex {
 			string fileExtension = Path.GetExtension(fileName);
 			
 			//you may validate the file extension
+			if (Array.IndexOf(new string[] {".aspx", ".asmx", ".ashx", ".svc", ".xoml", ".xamlx", ".config"}, fileExtension.ToLowerInvariant()) >= 0) {
+				throw new HttpException(403, "Server pages may not be uploaded");
+			}
 			string serverPath = context.ApplicationInstance.Server.MapPath("~/Files/");
 			serverPath = (serverPath + ("/" + folder));
 			string filePath = Path.Combine(serverPath, fileName);

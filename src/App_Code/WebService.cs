@@ -44,7 +44,7 @@ namespace EvbeVex {
 			
 			// recursively go up the dir tree to get the full folder name
 			BuildFolderName(objDirectoryInfo, ref FolderName);
-			FolderName = FolderName.Replace("Files\\", "");
+			FolderName = FolderName.Substring(Math.Min(6, FolderName.Length));
 			
 			foreach (FileInfo f in objDirectoryInfo.EnumerateFiles().OrderBy(x => x.Name)) {
 				SilverlightFile objSilverlightFile = new SilverlightFile();
@@ -57,7 +57,7 @@ namespace EvbeVex {
 		}
 		
 		private static void BuildFolderName(DirectoryInfo objDirectoryInfo, ref string FolderName) {
-			if ((Strings.Left(FolderName, 6) != "Files\\")) {
+			if ((objDirectoryInfo.FullName.TrimEnd('/', '\\') != HttpContext.Current.Server.MapPath("~/Files"))) {
 				FolderName = String.Format("{0}\\{1}", objDirectoryInfo.Parent.Name, FolderName);
 				BuildFolderName(objDirectoryInfo.Parent, ref FolderName);
 			}
