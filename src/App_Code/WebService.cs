@@ -1,5 +1,4 @@
 namespace EvbeVex {
-	using Microsoft.VisualBasic;
 	using System;
 	using System.Data;
 	using System.IO;
