@@ -49,11 +49,11 @@ namespace EvbeVex {
 			fileName = Path.GetFileName(fileName.Replace("..", ""));
 			
 			//used for big files
-			bool isComplete = ((string.IsNullOrEmpty(context.Request.QueryString["Complete"]) || bool.Parse(context.Request.QueryString["Complete"])));
+			bool isComplete = string.IsNullOrEmpty(context.Request.QueryString["Complete"]) || bool.Parse(context.Request.QueryString["Complete"]);
 			
-			bool isGetBytes = ((string.IsNullOrEmpty(context.Request.QueryString["GetBytes"]) == false && bool.Parse(context.Request.QueryString["GetBytes"])));
+			bool isGetBytes = !string.IsNullOrEmpty(context.Request.QueryString["GetBytes"]) && bool.Parse(context.Request.QueryString["GetBytes"]);
 			
-			long StartByte = ((string.IsNullOrEmpty(context.Request.QueryString["StartByte"]) == true) ? 0 : long.Parse(context.Request.QueryString["StartByte"]));
+			long StartByte = string.IsNullOrEmpty(context.Request.QueryString["StartByte"]) ? 0 : long.Parse(context.Request.QueryString["StartByte"]);
 			
 			string fileExtension = Path.GetExtension(fileName);
 			
@@ -62,7 +62,7 @@ namespace EvbeVex {
 				throw new HttpException(403, "Server pages may not be uploaded");
 			}
 			string serverPath = context.ApplicationInstance.Server.MapPath("~/Files/");
-			serverPath = (serverPath + ("/" + folder));
+			serverPath = serverPath + "/" + folder;
 			string filePath = Path.Combine(serverPath, fileName);
 			
 			if (isGetBytes) {
@@ -78,8 +78,7 @@ namespace EvbeVex {
 			}
 			else {
 				//append or create... it depends on you
-				if (((StartByte > 0) 
-							&& File.Exists(filePath))) {
+				if (StartByte > 0 && File.Exists(filePath)) {
 					using (System.IO.FileStream fs = System.IO.File.Open(filePath, System.IO.FileMode.Append)) {
 						SaveFile(context.Request.InputStream, fs);
 						fs.Close();
@@ -94,7 +93,7 @@ namespace EvbeVex {
 				
 				// Only call our FileUploadCompleted event handler if we have uploaded the entire file
 				if (isComplete) {
-					if ((FileUploadCompleted != null)) {
+					if (FileUploadCompleted != null) {
 						FileUploadCompletedEventArgs args = new FileUploadCompletedEventArgs(fileName, filePath);
 						FileUploadCompleted(this, args);
 					}
@@ -105,7 +104,7 @@ namespace EvbeVex {
 		private void SaveFile(Stream stream, FileStream fs) {
 			byte[] buffer = new byte[4096];
 			int bytesRead;
-			while (((bytesRead = stream.Read(buffer, 0, buffer.Length)) != 0)) {
+			while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) != 0) {
 				fs.Write(buffer, 0, bytesRead);
 			}
 		}

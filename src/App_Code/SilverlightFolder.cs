@@ -6,7 +6,7 @@ namespace EvbeVex {
 		private ObservableCollection<SilverlightFolder> _SubFolders;
 		public ObservableCollection<SilverlightFolder> SubFolders {
 			get {
-				if ((_SubFolders == null)) {
+				if (_SubFolders == null) {
 					_SubFolders = new System.Collections.ObjectModel.ObservableCollection<SilverlightFolder>();
 				}
 				

@@ -36,7 +36,7 @@ namespace EvbeVex {
 		[WebMethod(Description="GetLocalFiles")]
 		public System.Collections.ObjectModel.ObservableCollection<SilverlightFile> GetLocalFiles(string FolderPath) {
 			FolderPath = FolderPath.Replace("..", "");
-			FolderPath = Context.ApplicationInstance.Server.MapPath(("~/Files/" + FolderPath));
+			FolderPath = Context.ApplicationInstance.Server.MapPath("~/Files/" + FolderPath);
 			System.Collections.ObjectModel.ObservableCollection<SilverlightFile> objFiles = new System.Collections.ObjectModel.ObservableCollection<SilverlightFile>();
 			DirectoryInfo objDirectoryInfo = new DirectoryInfo(FolderPath);
 			string FolderName = objDirectoryInfo.Name;
@@ -56,7 +56,7 @@ namespace EvbeVex {
 		}
 		
 		private static void BuildFolderName(DirectoryInfo objDirectoryInfo, ref string FolderName) {
-			if ((objDirectoryInfo.FullName.TrimEnd('/', '\\') != HttpContext.Current.Server.MapPath("~/Files"))) {
+			if (objDirectoryInfo.FullName.TrimEnd('/', '\\') != HttpContext.Current.Server.MapPath("~/Files")) {
 				FolderName = String.Format("{0}\\{1}", objDirectoryInfo.Parent.Name, FolderName);
 				BuildFolderName(objDirectoryInfo.Parent, ref FolderName);
 			}
